@@ -408,8 +408,8 @@ namespace XsAndNULLs
             return true;
         }
         /// <summary>
-        /// Loops until the input parses to one of the nine codes 11 to 33, then returns the raw
-        /// text as typed.
+        /// Loops until the input parses to one of the nine codes 11 to 33, then returns that code
+        /// as two digits, whatever spaces, sign or zeros were typed around it.
         /// </summary>
         static string GetStep()
         {
@@ -427,6 +427,7 @@ namespace XsAndNULLs
                 {
                     if (x == 11 || x == 12 || x == 13 || x == 21 || x == 22 || x == 23 || x == 31 || x == 32 || x == 33)
                     {
+                        str = x.ToString();
                         break;
                     }
                     System.Console.WriteLine("Не верный формат ввода!");
