@@ -24,12 +24,11 @@ namespace XsAndNULLs
         /// Returns a two-digit cell code: the first digit is the column, the second the row, both 1
         /// to 3. The code is not checked for being free; the caller's CheckStep does that.
         /// </summary>
-        static string CompStep(int count, int count2, string[,] arr, int who)
+        static string CompStep(int computercount, int playercount, string[,] arr, int who)
         {
             string str = "";
-            // In Main this count rises on computer moves, so 1 means the computer has not moved
-            // yet and any cell is chosen at random.
-            if (count == 1)
+            // 1 means the computer has not moved yet, so any cell is chosen at random.
+            if (computercount == 1)
             {
                 int rnd = GetRandom(1, 10);
                 if (rnd == 1)
@@ -71,7 +70,7 @@ namespace XsAndNULLs
             }
             // The computer has made exactly one move and the player one. The search below finds
             // the computer's single mark so a nearby cell can be tried.
-            if (count == 2 && count2 == 2)
+            if (computercount == 2 && playercount == 2)
             {
                 int[] index = new int[2];
                 for (int i = 0; i < 3; i++)
@@ -190,9 +189,9 @@ namespace XsAndNULLs
                     }
                 }
             }
-            // Reached once the second count exceeds 2, i.e. the player has moved at least twice,
+            // Reached once playercount exceeds 2, i.e. the player has moved at least twice,
             // so a line of two can exist.
-            if(count >= 2 && count2 > 2)
+            if(computercount >= 2 && playercount > 2)
             {
                 string symb = "";
                 // who up to 5 means the computer moves first and plays X, so symb starts as the
@@ -472,10 +471,9 @@ namespace XsAndNULLs
             // Jump target for a new round; the board and counters below are rebuilt from scratch.
             repit:
             string[,] arr = { { " . ", " . ", " . " }, { " . ", " . ", " . " }, { " . ", " . ", " . " } };
-            // Both start at 1. index 0 marks a computer move and raises playercount; index 1 marks
-            // a human move and raises computercount. CompStep reads them in that order.
-            int playercount = 1;
+            // Both start at 1 and rise by one on each computer move and each player move.
             int computercount = 1;
+            int playercount = 1;
             // Gives 1 to 9. Above 5 the player moves first as X; otherwise the computer moves
             // first as X and the player takes O.
             int who = GetRandom(1, 10);
@@ -509,7 +507,7 @@ namespace XsAndNULLs
                     }
                     else
                     {
-                        cell = CompStep(playercount, computercount, arr, who);
+                        cell = CompStep(computercount, playercount, arr, who);
                     }
                     if(CheckStep(cell, arr, index))
                     {
@@ -517,11 +515,11 @@ namespace XsAndNULLs
                         arr[int.Parse(cell.Substring(0, 1))-1, int.Parse(cell.Substring(1, 1))-1] = " X ";
                         if(index == 0)
                         {
-                            playercount += 1;
+                            computercount += 1;
                         }
                         else if(index == 1)
                         {
-                            computercount += 1;
+                            playercount += 1;
                         }
                         break;
                     }
@@ -552,7 +550,7 @@ namespace XsAndNULLs
                     string cell;
                     if (who > 5)
                     {
-                        cell = CompStep(playercount, computercount, arr, who);
+                        cell = CompStep(computercount, playercount, arr, who);
                     }
                     else
                     {
@@ -564,11 +562,11 @@ namespace XsAndNULLs
                         arr[int.Parse(cell.Substring(0, 1)) - 1, int.Parse(cell.Substring(1, 1)) - 1] = " O ";
                         if (index == 0)
                         {
-                            playercount += 1;
+                            computercount += 1;
                         }
                         else if (index == 1)
                         {
-                            computercount += 1;
+                            playercount += 1;
                         }
                         break;
                     }
