@@ -446,13 +446,13 @@ namespace XsAndNULLs
             }
             return str;
         }
-        static int GetRandom(int i, int y)
+        static int GetRandom(int min, int max)
         {
             // A new generator is seeded from the current millisecond on every call, so two calls
             // within the same millisecond return the same number. Next excludes its upper bound:
             // GetRandom(1, 10) yields 1 to 9.
             System.Random random = new System.Random (System.DateTime.Now.Millisecond);
-            return random.Next(i, y);
+            return random.Next(min, max);
         }
         /// <summary>
         /// The first index is printed across each line, so arr[x, y] is column x, row y, matching
