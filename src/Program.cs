@@ -469,7 +469,7 @@ namespace XsAndNULLs
         static void Main(string[] args)
         {
             // Jump target for a new round; the board and counters below are rebuilt from scratch.
-            repit:
+            repeat:
             string[,] arr = { { " . ", " . ", " . " }, { " . ", " . ", " . " }, { " . ", " . ", " . " } };
             // Both start at 1 and rise by one on each computer move and each player move.
             int computercount = 1;
@@ -591,7 +591,7 @@ namespace XsAndNULLs
             System.Console.WriteLine("Еще одна партия? y - да");
             if (System.Console.ReadLine() == "y")
             {
-                goto repit;
+                goto repeat;
             }
             // Окончание Main.
         }
