@@ -471,7 +471,7 @@ namespace XsAndNULLs
             // Jump target for a new round; the board and counters below are rebuilt from scratch.
             repeat:
             string[,] arr = { { " . ", " . ", " . " }, { " . ", " . ", " . " }, { " . ", " . ", " . " } };
-            // Both start at 1 and rise by one on each computer move and each player move.
+            // Both start at 1; each rises by one when its side moves.
             int computercount = 1;
             int playercount = 1;
             // Gives 1 to 9. Above 5 the player moves first as X; otherwise the computer moves
